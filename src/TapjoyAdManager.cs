@@ -13,7 +13,7 @@ public class TapjoyAdManager : MonoBehaviour
     private Transform popupPanel;
     private Transform adLoadingPanel;
 
-    private int adsCount;
+    private int adsCount = 1;
 
     private int beforeCoin;
 
