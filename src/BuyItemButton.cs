@@ -144,8 +144,11 @@ public class BuyItemButton : MonoBehaviour {
 			// そのアイテムを持ってないなら追加する
 			int emptyIndex					= getEmptyInventoryPosition( inventory );
 
-			// getEmptyInventoryPosition returns -1 when no slot at or past DEFAULT_ITEM_COUNT is
-			// null, and this index would then be out of range.
+			// With no free slot the purchase is refused and no money is taken.
+			if(emptyIndex==-1){
+				ShopMessageManager.shopMessage=ALREADY_HAVE_MAX_MESSAGE;
+				return;
+			}
 			inventory.StarterItems[emptyIndex].item = itemData;
 			inventory.StarterItems[emptyIndex].Num  = int.Parse( ShopScrollController.itemArray[nodeID,4] );
 
@@ -363,8 +366,9 @@ public class BuyItemButton : MonoBehaviour {
 	private int getEmptyInventoryPosition( CharacterInventory inventory ){
 
 		int size = inventory.StarterItems.GetLength(0);
-		// Slots below DEFAULT_ITEM_COUNT are never handed out as free slots.
-		for (int i = DEFAULT_ITEM_COUNT; i < size; i++){
+		// Slots below DEFAULT_ITEM_COUNT are never handed out as free slots, nor the last one,
+		// which saveInventoryItems does not write.
+		for (int i = DEFAULT_ITEM_COUNT; i < size - 1; i++){
 			if(inventory.StarterItems[i].item == null ){
 				return i;
 			}

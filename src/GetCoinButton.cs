@@ -12,7 +12,8 @@ public class GetCoinButton : MonoBehaviour {
 	 */
 	public TJPlacement directPlayPlacement;
 	private Transform shopPopupPanel;
-	private int adsCount;
+	// Starts closed, so a video that startTapjoyAd did not show pays nothing here.
+	private int adsCount = 1;
 
 	// Use this for initialization
 	void Start () {
@@ -21,6 +22,8 @@ public class GetCoinButton : MonoBehaviour {
 		shopPopupPanel = GameObject.Find("ShopCanvas").transform.Find("InShopCanvas/PopUpPanel");
 		shopPopupPanel.gameObject.SetActive(false);
 
+		// OnEnable ran before Start and added the same handlers: take those off, so each is added once.
+		OnDisable();
 		// Tapjoyのイベント設定
 		TJPlacement.OnRequestSuccess+=HandlePlacementRequestSuccess;
 		TJPlacement.OnRequestFailure+=HandlePlacementRequestFailure;
@@ -89,6 +92,19 @@ public class GetCoinButton : MonoBehaviour {
 		}
 	}
 
+	// A disabled or destroyed button gets no more Tapjoy events; OnEnable adds the handlers again.
+	void OnDisable(){
+		TJPlacement.OnRequestSuccess-=HandlePlacementRequestSuccess;
+		TJPlacement.OnRequestFailure-=HandlePlacementRequestFailure;
+		TJPlacement.OnContentReady-=HandlePlacementContentReady;
+		TJPlacement.OnContentShow-=HandlePlacementContentShow;
+		TJPlacement.OnContentDismiss-=HandlePlacementContentDismiss;
+		
+		Tapjoy.OnVideoStart-=HandleVideoStart;
+		Tapjoy.OnVideoError-=HandleVideoError;
+		Tapjoy.OnVideoComplete-=HandleVideoComplete;
+	}
+
 	/**
 	 * 広告再生イベントハンドラ
 	 */
@@ -126,8 +142,8 @@ public class GetCoinButton : MonoBehaviour {
 	 */
 	private void getCoinByAd(){
 
-		// The first completion leaves adsCount at 1 and pays out; counts above 1 from duplicate
-		// handlers are ignored.
+		// The first completion after startTapjoyAd leaves adsCount at 1 and pays out; later
+		// completions, and those of videos this button did not show, are ignored.
 		if(adsCount>1){
 			return;
 		}

@@ -9,7 +9,8 @@ public class PlayerDeadPanel : MonoBehaviour {
 
 	public TJPlacement stageFailedP;
 	private int beforeCoin;
-	private int adsCount;
+	// Starts closed, so a video that OnEnable did not show pays nothing here.
+	private int adsCount = 1;
 
 	private Transform popupPanel;
 
@@ -29,6 +30,19 @@ public class PlayerDeadPanel : MonoBehaviour {
 		Tapjoy.OnVideoStart += HandleVideoStart;
 		Tapjoy.OnVideoError += HandleVideoError;
 		Tapjoy.OnVideoComplete += HandleVideoComplete;
+	}
+
+	// Start added the handlers once; a destroyed panel gets no more Tapjoy events.
+	void OnDestroy(){
+		TJPlacement.OnRequestSuccess -= HandlePlacementRequestSuccess;
+		TJPlacement.OnRequestFailure -= HandlePlacementRequestFailure;
+		TJPlacement.OnContentReady -= HandlePlacementContentReady;
+		TJPlacement.OnContentShow -= HandlePlacementContentShow;
+		TJPlacement.OnContentDismiss -= HandlePlacementContentDismiss;
+
+		Tapjoy.OnVideoStart -= HandleVideoStart;
+		Tapjoy.OnVideoError -= HandleVideoError;
+		Tapjoy.OnVideoComplete -= HandleVideoComplete;
 	}
 
 

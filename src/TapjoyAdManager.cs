@@ -24,6 +24,8 @@ public class TapjoyAdManager : MonoBehaviour
         popupPanel.gameObject.SetActive(false);
         adLoadingPanel = GameObject.Find("ShopCanvas").transform.Find("InShopCanvas/LoadingPanel");
         adLoadingPanel.gameObject.SetActive(false);
+        // OnEnable ran before Start and added the same handlers: take those off, so each is added once.
+        OnDisable();
         TJPlacement.OnRequestSuccess += HandlePlacementRequestSuccess;
         TJPlacement.OnRequestFailure += HandlePlacementRequestFailure;
         TJPlacement.OnContentReady += HandlePlacementContentReady;
@@ -100,6 +102,22 @@ public class TapjoyAdManager : MonoBehaviour
         {
             Debug.LogWarning("Tapjoyに接続されていません");
         }
+    }
+
+    /// <summary>
+    /// A disabled or destroyed manager gets no more Tapjoy events; OnEnable adds the handlers again.
+    /// </summary>
+    void OnDisable()
+    {
+        TJPlacement.OnRequestSuccess -= HandlePlacementRequestSuccess;
+        TJPlacement.OnRequestFailure -= HandlePlacementRequestFailure;
+        TJPlacement.OnContentReady -= HandlePlacementContentReady;
+        TJPlacement.OnContentShow -= HandlePlacementContentShow;
+        TJPlacement.OnContentDismiss -= HandlePlacementContentDismiss;
+
+        Tapjoy.OnVideoStart -= HandleVideoStart;
+        Tapjoy.OnVideoError -= HandleVideoError;
+        Tapjoy.OnVideoComplete -= HandleVideoComplete;
     }
 
     public void startTapjoyAd()

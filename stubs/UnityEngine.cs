@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine API that src/ calls (Unity is not rebuilt here): objects in one
-// hierarchy, OnEnable/OnDisable on SetActive, coroutines run at once, PlayerPrefs in a plain
-// key=value file, a speaker that logs, and Social passed on to its active platform. The host
-// (example/) runs Start, Update and OnApplicationQuit through SendMessage.
+// hierarchy, OnEnable/OnDisable on SetActive and OnDisable/OnDestroy on Destroy, coroutines run at
+// once, PlayerPrefs in a plain key=value file, a speaker that logs, and Social passed on to its
+// active platform. The host (example/) runs Start, Update and OnApplicationQuit through SendMessage.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -41,13 +41,22 @@ namespace UnityEngine {
 			return copy;
 		}
 
+		// OnDisable if it was active in the hierarchy, then OnDestroy, as Unity does; children too.
+		// An object already destroyed is left alone.
 		public static void Destroy (Object obj) {
-			Transform transform = ((GameObject)obj).transform;
-			transform.parent = null;
-			GameObject.scene.Remove (transform.gameObject);
-			foreach (Transform child in transform.children.ToArray ()) {
+			GameObject gameObject = (GameObject)obj;
+			if (!GameObject.scene.Contains (gameObject)) {
+				return;
+			}
+			if (gameObject.activeInHierarchy) {
+				gameObject.SendMessage ("OnDisable");
+			}
+			gameObject.SendMessage ("OnDestroy");
+			foreach (Transform child in gameObject.transform.children.ToArray ()) {
 				Destroy (child.gameObject);
 			}
+			gameObject.transform.parent = null;
+			GameObject.scene.Remove (gameObject);
 		}
 
 		// The objects active in the hierarchy, or the components of type T on them.

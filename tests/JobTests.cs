@@ -26,6 +26,19 @@ public class JobTests {
 		return screen.Substring (screen.IndexOf ("Police ("));
 	}
 
+	// How many times the scripts log the text while the command runs.
+	static int Logged (Scene scene, string command, string text) {
+		TextWriter stderr = System.Console.Error;
+		StringWriter log = new StringWriter ();
+		System.Console.SetError (log);
+		try {
+			scene.Command (command);
+		} finally {
+			System.Console.SetError (stderr);
+		}
+		return Regex.Matches (log.ToString (), text).Count;
+	}
+
 	[Fact]
 	public void ShopOpensAndCloses () {
 		Scene scene = new Scene ();
@@ -118,6 +131,14 @@ public class JobTests {
 		PlayerPrefs.SetInt ("CHARA2_ITEMNUM2", 1);
 		PlayerPrefs.SetString ("CHARA2_ITEMNAME3", "Bandage_Drop (ItemData)");
 		PlayerPrefs.SetInt ("CHARA2_ITEMNUM3", 9999);
+		// The other slots that are saved are full too.
+		string farmer = "Farmer (shown): Pistol_Drop x1 Bandage_Drop x9999";
+		string[] others = { "ShotGun", "ShellAmmo", "Magnum", "MagnumAmmo", "SMG", "Granade", "HuntingShotGun", "MachineGun", "RifleAmmo", "M4Gun" };
+		for (int i = 0; i < others.Length; i++) {
+			PlayerPrefs.SetString ("CHARA2_ITEMNAME" + (i + 4), others [i] + "_Drop (ItemData)");
+			PlayerPrefs.SetInt ("CHARA2_ITEMNUM" + (i + 4), 1);
+			farmer += " " + others [i] + "_Drop x1";
+		}
 		Scene scene = new Scene ();
 		scene.Command ("shop");
 
@@ -128,6 +149,7 @@ public class JobTests {
 			{ "Farmer", "Pistol", "You already have that item." },
 			{ "Farmer", "Bandage", "You already have max." },
 			{ "Police", "Unlock Character", "You already unlock that Character." },
+			{ "Farmer", "Axe", "You already have max." },
 		};
 		MoneyDisp.setMoney (30);
 		for (int n = 0; n < refusals.GetLength (0); n++) {
@@ -136,7 +158,7 @@ public class JobTests {
 			}
 			string screen = Buy (scene, refusals [n, 0], refusals [n, 1]);
 			Assert.Contains ("ShopMessage: " + refusals [n, 2] + "\n", screen);
-			Assert.Contains ("Farmer (shown): Pistol_Drop x1 Bandage_Drop x9999\n", screen);
+			Assert.Contains (farmer + "\n", screen);
 		}
 		Assert.Equal (150, MoneyDisp.money);
 	}
@@ -161,8 +183,8 @@ public class JobTests {
 			PlayerPrefs.SetInt ("MONEY", 0);
 			Scene scene = new Scene ();
 			scene.Command ("shop");
-			scene.Command ("shop");
-			string screen = scene.Command ("coins");
+			Assert.Equal (1, Logged (scene, "coins", "HandleVideoComplete"));
+			string screen = scene.Command ("shop");
 			Assert.Contains ("PopUpPanel: YOU GOT \n" + cases [n, 1] + "Coins!", screen);
 			Assert.Contains ("Money: " + cases [n, 1] + "Coins", screen);
 		}
@@ -170,11 +192,19 @@ public class JobTests {
 
 	[Fact]
 	public void DeathPaysOnceForEachShowing () {
+		new Scene ().Command ("die");
+		PlayerPrefs.SetInt ("MONEY", 0);
 		Scene scene = new Scene ();
-		string screen = scene.Command ("die");
+		// The shop's other coin button listens to the same videos.
+		new GameObject ("PopUpPanel").transform.parent = GameObject.Find ("ShopCanvas").transform.Find ("InShopCanvas");
+		new GameObject ("CoinButton").AddComponent<GetCoinButton> ();
+		Assert.Equal (1, Logged (scene, "die", "Handle VideoComplete"));
+		string screen = scene.Screen ();
 		Assert.Contains ("PopUpPanel: YOU GOT \n10Coins!", screen);
 		Assert.Contains ("Money: 10Coins", screen);
-		Assert.Contains ("Money: 20Coins", scene.Command ("coins"));
+		scene.Command ("shop");
+		scene.Command ("coins");
+		Assert.Contains ("Money: 20Coins", scene.Command ("shop"));
 		Assert.Contains ("Money: 30Coins", scene.Command ("die"));
 	}
 
