@@ -173,10 +173,10 @@ public class BuyItemButton : MonoBehaviour {
 				} else {	
 					// 消費アイテムはStarterItems[targetIndex].Num＋購入Num値にする
 					// もし増やしすぎるとMAX_ITEM_COUNTを超えてしまったらMAX_ITEM_COUNTにする。
-					int tmp = inventory.StarterItems[targetIndex].Num + int.Parse( ShopScrollController.itemArray[nodeID,4] );
+					int newNum = inventory.StarterItems[targetIndex].Num + int.Parse( ShopScrollController.itemArray[nodeID,4] );
 					// Example: with 9990 held and 20 bought, the sum of 10010 exceeds 9999, so the
 					// count becomes 9999.
-					if(tmp > MAX_ITEM_COUNT){
+					if(newNum > MAX_ITEM_COUNT){
 						inventory.StarterItems[targetIndex].Num = MAX_ITEM_COUNT;
 					} else {
 						inventory.StarterItems[targetIndex].Num += int.Parse( ShopScrollController.itemArray[nodeID,4] );

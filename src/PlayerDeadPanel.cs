@@ -147,16 +147,16 @@ public class PlayerDeadPanel : MonoBehaviour {
 
 		// The reward is half of maxTakeMoney, using integer division, with a floor of 10. For
 		// example, 35 gives 17, and 12 gives 6, which is raised to 10.
-		int rand = MoneyDisp.maxTakeMoney / 2;
+		int rewardCoin = MoneyDisp.maxTakeMoney / 2;
 
-		if (rand < 10) {
-			rand = 10;
+		if (rewardCoin < 10) {
+			rewardCoin = 10;
 		}
 
-		MoneyDisp.addMoney (rand,true);
+		MoneyDisp.addMoney (rewardCoin,true);
 		MoneyDisp.saveMoneys ();
 
-		// Shows the balance change since video start, not rand itself.
+		// Shows the balance change since video start, not rewardCoin itself.
 		ShopPopupMessage.shopPopUpMessage = "YOU GOT \n" + (MoneyDisp.money - beforeCoin)+"Coins!\n(0.5-1.5 times of HighScore)";
 
 		popupPanel.gameObject.SetActive (true);

@@ -216,13 +216,13 @@ public class TapjoyAdManager : MonoBehaviour
         }
         // Half the best score with integer division and a floor of ten: best 35 gives 17, best 15
         // gives 7 and is raised to 10, best 0 gives 10.
-        int rewordCoin = MoneyDisp.maxTakeMoney / 2;
-        if (rewordCoin < 10)
+        int rewardCoin = MoneyDisp.maxTakeMoney / 2;
+        if (rewardCoin < 10)
         {
-            rewordCoin = 10;
+            rewardCoin = 10;
         }
         Debug.Log("Handle ads reward Coin added  [adsCount:" + adsCount);
-        MoneyDisp.addMoney(rewordCoin, true);
+        MoneyDisp.addMoney(rewardCoin, true);
         ShopPopupMessage.shopPopUpMessage = "YOU GOT \n" + (MoneyDisp.money - beforeCoin) + "Coins!\n(0.5-1.5 times of HighScore)";
         popupPanel.gameObject.SetActive(true);
         // Saved right after adding, so the reward persists even if the popup is never closed.
