@@ -268,8 +268,7 @@ public class BuyItemButton : MonoBehaviour {
 		for (int n = 0; n < ShopScrollController.consumableItemArray.GetLength(0); n++) {
 			// This is substring matching, not equality, so any item name that contains an entry of
 			// consumableItemArray counts as consumable.
-			int num = itemName.IndexOf(ShopScrollController.consumableItemArray[n]);
-			if (num >= 0){
+			if (itemName.IndexOf(ShopScrollController.consumableItemArray[n]) >= 0){
 				return true;
 			}
 		}
@@ -407,8 +406,6 @@ public class BuyItemButton : MonoBehaviour {
 		CharacterInventory cInventory;
 		int length;
 		int i;
-		string itemOfTitle;
-		string numOfTitle;
 		
 		// Police
 		cInventory = this.Chara1.transform.GetComponent<CharacterInventory>();
@@ -423,12 +420,10 @@ public class BuyItemButton : MonoBehaviour {
 				Debug.Log("SAVE CHARA1 break for loop");
 				break;
 			}
-			itemOfTitle=("CHARA1_ITEMNAME");
 			// The item is stored by its ToString() text under the key prefix plus the slot index,
 			// for example CHARA1_ITEMNAME2.
-			UnityEngine.PlayerPrefs.SetString(itemOfTitle + i,  cInventory.StarterItems[i].item.ToString() );
-			numOfTitle =("CHARA1_ITEMNUM");
-			UnityEngine.PlayerPrefs.SetInt(numOfTitle + i, 	    cInventory.StarterItems[i].Num );
+			UnityEngine.PlayerPrefs.SetString("CHARA1_ITEMNAME" + i,  cInventory.StarterItems[i].item.ToString() );
+			UnityEngine.PlayerPrefs.SetInt("CHARA1_ITEMNUM" + i, 	    cInventory.StarterItems[i].Num );
 			Debug.Log("CHARA1 i:" + i);
 		}
 
@@ -441,11 +436,9 @@ public class BuyItemButton : MonoBehaviour {
 			if( cInventory.StarterItems[i].item == null ){
 				break;
 			}
-			itemOfTitle=("CHARA2_ITEMNAME");
-			UnityEngine.PlayerPrefs.SetString(itemOfTitle + i,  cInventory.StarterItems[i].item.ToString() );
+			UnityEngine.PlayerPrefs.SetString("CHARA2_ITEMNAME" + i,  cInventory.StarterItems[i].item.ToString() );
 			Debug.Log("SAVE CHARA2_ITEMNAME" + i + ":" + cInventory.StarterItems[i].item.ToString() );
-			numOfTitle =("CHARA2_ITEMNUM");
-			UnityEngine.PlayerPrefs.SetInt(numOfTitle + i, 	    cInventory.StarterItems[i].Num );
+			UnityEngine.PlayerPrefs.SetInt("CHARA2_ITEMNUM" + i, 	    cInventory.StarterItems[i].Num );
 			Debug.Log("SAVE CHARA2_ITEMNUM" + i + ":" + cInventory.StarterItems[i].Num );
 		}
 		// Salary
@@ -456,10 +449,8 @@ public class BuyItemButton : MonoBehaviour {
 			if( cInventory.StarterItems[i].item == null ){
 				break;
 			}
-			itemOfTitle=("CHARA3_ITEMNAME");
-			UnityEngine.PlayerPrefs.SetString(itemOfTitle + i,  cInventory.StarterItems[i].item.ToString() );
-			numOfTitle =("CHARA3_ITEMNUM");
-			UnityEngine.PlayerPrefs.SetInt(numOfTitle + i, 	    cInventory.StarterItems[i].Num );
+			UnityEngine.PlayerPrefs.SetString("CHARA3_ITEMNAME" + i,  cInventory.StarterItems[i].item.ToString() );
+			UnityEngine.PlayerPrefs.SetInt("CHARA3_ITEMNUM" + i, 	    cInventory.StarterItems[i].Num );
 		}
 		// NooNew
 		cInventory = this.Chara4.transform.GetComponent<CharacterInventory>();
@@ -469,10 +460,8 @@ public class BuyItemButton : MonoBehaviour {
 			if( cInventory.StarterItems[i].item == null ){
 				break;
 			}
-			itemOfTitle=("CHARA4_ITEMNAME");
-			UnityEngine.PlayerPrefs.SetString(itemOfTitle + i,  cInventory.StarterItems[i].item.ToString() );
-			numOfTitle =("CHARA4_ITEMNUM");
-			UnityEngine.PlayerPrefs.SetInt(numOfTitle + i, 	    cInventory.StarterItems[i].Num );
+			UnityEngine.PlayerPrefs.SetString("CHARA4_ITEMNAME" + i,  cInventory.StarterItems[i].item.ToString() );
+			UnityEngine.PlayerPrefs.SetInt("CHARA4_ITEMNUM" + i, 	    cInventory.StarterItems[i].Num );
 		}
 		// Doctor
 		cInventory = this.Chara5.transform.GetComponent<CharacterInventory>();
@@ -482,10 +471,8 @@ public class BuyItemButton : MonoBehaviour {
 			if( cInventory.StarterItems[i].item == null ){
 				break;
 			}
-			itemOfTitle=("CHARA5_ITEMNAME");
-			UnityEngine.PlayerPrefs.SetString(itemOfTitle + i,  cInventory.StarterItems[i].item.ToString() );
-			numOfTitle =("CHARA5_ITEMNUM");
-			UnityEngine.PlayerPrefs.SetInt(numOfTitle + i, 	    cInventory.StarterItems[i].Num );
+			UnityEngine.PlayerPrefs.SetString("CHARA5_ITEMNAME" + i,  cInventory.StarterItems[i].item.ToString() );
+			UnityEngine.PlayerPrefs.SetInt("CHARA5_ITEMNUM" + i, 	    cInventory.StarterItems[i].Num );
 		}
 	}
 }

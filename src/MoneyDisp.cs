@@ -44,10 +44,9 @@ public class MoneyDisp : MonoBehaviour {
 	 */
 	public static void addMoney (int n, bool getByAds) {
 		// 一般的な加算
-		int checkNum = money + n;
 		// Balances above MAX_MONEY are clamped to it. Spending passes a negative n, which lowers
 		// the balance with no floor, so callers must check the balance first.
-		if( checkNum > MAX_MONEY ){
+		if( money + n > MAX_MONEY ){
 			money = MAX_MONEY;
 		} else {
 			money += n;
@@ -56,8 +55,7 @@ public class MoneyDisp : MonoBehaviour {
 		// 1プレイの獲得金
 		if(!getByAds && n > 0){
 			// Only positive, non-ad gains count toward the per-play take and the high score.
-			int checkNum2 = takeMoneyOnePlay+n; 
-			if( checkNum2 > MAX_TAKE_MONEY ){
+			if( takeMoneyOnePlay+n > MAX_TAKE_MONEY ){
 				takeMoneyOnePlay = MAX_TAKE_MONEY;
 			} else {
 				takeMoneyOnePlay+=n;
